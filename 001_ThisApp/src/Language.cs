@@ -274,7 +274,7 @@ namespace ThisApp
                     foreach (KeyValuePair<string, string> entry in EnglishAttributeEntries)
                     {
                         LanguageInfo languageEntryCheck;
-                        // Keys ending in "immutable" or "nochange" (any case) are added only when
+                        // Keys ending in "immutable" or "nochange" (any case) are set only when
                         // the file has no non-empty value, so text already in the file survives.
                         // All other keys are overwritten with the built-in text.
                         if ( entry.Key.ToLower().EndsWith( "immutable" ) || entry.Key.ToLower().EndsWith( "nochange" ) )
@@ -283,7 +283,7 @@ namespace ThisApp
                             string enLangEntryVal = languageEntryCheck.GetEntry( entry.Key );
                             if ( string.IsNullOrEmpty( enLangEntryVal ) )
                             {
-                                languageInfo.Entries.Add( entry.Key, entry.Value );
+                                languageInfo.Entries[ entry.Key ] = entry.Value;
                             }
                         }
                         else
@@ -314,7 +314,7 @@ namespace ThisApp
                             string immutableValue = languageInfo.GetEntry( entry.Key );
                             if ( string.IsNullOrEmpty( immutableValue ) )
                             {
-                                languageInfo.Entries.Add( entry.Key, entry.Value );
+                                languageInfo.Entries[ entry.Key ] = entry.Value;
                             }
                         }
                         else

@@ -138,6 +138,8 @@ namespace ThisApp.Forms
                             }));
                         if (drive.DriveFormat == "NTFS")
                         {
+                            int found = m_filesWithMetaFiles.Count;
+                            long searched = m_filesCount;
                             try
                             {
                                 // The backslash is stripped from the root name, e.g. "C:\" becomes
@@ -186,10 +188,16 @@ namespace ThisApp.Forms
                                     }
                                 }
                             }
+                            catch (ThreadAbortException)
+                            {
+                                throw;
+                            }
                             catch (Exception)
                             {
-                                // Any failure on the fast path falls back to walking the drive's
-                                // directories.
+                                // Any failure on the fast path drops what it found so far and falls
+                                // back to walking the drive's directories.
+                                m_filesWithMetaFiles.RemoveRange(found, m_filesWithMetaFiles.Count - found);
+                                m_filesCount = searched;
                                 this.Dispatcher.Invoke((ThreadStart)(() =>
                                 {
                                     m_currentDisk.Text = drive.RootDirectory.FullName;
@@ -322,8 +330,8 @@ namespace ThisApp.Forms
         private delegate void CleanDelegate(FileItem fileitem);
 
         /// <summary>
-        /// Each file gets a second attempt. A path is listed as not cleaned only when both attempts
-        /// return false; an exception skips the file without listing it.
+        /// Each file gets a second attempt. A path is listed as not cleaned when both attempts
+        /// return false, or when an attempt throws.
         /// </summary>
         private void m_startClean_Click(object sender, RoutedEventArgs e)
         {
@@ -380,7 +388,7 @@ namespace ThisApp.Forms
                         }
                         catch
                         {
-
+                            m_notCleanedList.Add(item.FilePath);
                         }
 
                         this.Dispatcher.BeginInvoke((ThreadStart)(() =>
@@ -418,7 +426,8 @@ namespace ThisApp.Forms
         string m_folder = string.Empty;
         /// <summary>
         /// Copies each checked file into the chosen folder and strips metadata from the copy; the
-        /// original is not changed. Copies are not added to the not-cleaned list.
+        /// original is not changed. A file whose copy fails or cannot be cleaned is listed as not
+        /// cleaned.
         /// </summary>
         private void m_startCleanToFolder_Click(object sender, RoutedEventArgs e)
         {
@@ -427,6 +436,7 @@ namespace ThisApp.Forms
                 if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
                     m_folder = dialog.SelectedPath;
+                    m_notCleanedList.Clear();
                     clean((item) =>
                     {
                         string pathtmp = string.Format("{0}\\{1}", m_folder, item.Filename);
@@ -450,10 +460,14 @@ namespace ThisApp.Forms
                         try
                         {
                             File.Copy(item.FilePath, pathtmp);
-                            m_helper.RemoveMetaData(pathtmp);
+                            if (!m_helper.RemoveMetaData(pathtmp))
+                            {
+                                m_notCleanedList.Add(item.FilePath);
+                            }
                         }
                         catch
                         {
+                            m_notCleanedList.Add(item.FilePath);
                         }
                     });
                 }
