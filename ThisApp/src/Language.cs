@@ -238,10 +238,10 @@ namespace ThisApp
                         if (String.IsNullOrEmpty(val))
                         {
                             C.log(String.Format("PROPERTY {0} NOT SET! Replacing with DefaultValue ", defVal));
-                            typeof(Language).GetProperty(itemName).SetValue(this, (string)defVal, null);
+                            typeof(Language).GetProperty(itemName).SetValue(this, defVal, null);
                         }
                         // Property names are unique, so Add never meets a duplicate key.
-                        englishAttributeEntries.Add(itemName, (string)((DefaultValueAttribute)attributesDefault[0]).Value);
+                        englishAttributeEntries.Add(itemName, defVal);
                     }
                     if (attributesGerman.Length == 1)
                     {
@@ -273,14 +273,12 @@ namespace ThisApp
                     LanguageInfo languageInfo = AbFlexTrans.AbFlexTrans.LoadFromFile(defaultLanguagePath);
                     foreach (KeyValuePair<string, string> entry in EnglishAttributeEntries)
                     {
-                        LanguageInfo languageEntryCheck;
                         // Keys ending in "immutable" or "nochange" (any case) are set only when
                         // the file has no non-empty value, so text already in the file survives.
                         // All other keys are overwritten with the built-in text.
                         if ( entry.Key.ToLower().EndsWith( "immutable" ) || entry.Key.ToLower().EndsWith( "nochange" ) )
                         {
-                            languageEntryCheck = languageInfo;
-                            string enLangEntryVal = languageEntryCheck.GetEntry( entry.Key );
+                            string enLangEntryVal = languageInfo.GetEntry( entry.Key );
                             if ( string.IsNullOrEmpty( enLangEntryVal ) )
                             {
                                 languageInfo.Entries[ entry.Key ] = entry.Value;
@@ -305,8 +303,7 @@ namespace ThisApp
                 string germanLanguagePath = Path.Combine(Directory.GetCurrentDirectory() + "\\lang\\de.lang");
                 if (System.IO.File.Exists(germanLanguagePath))
                 {
-                    string languagePath = Directory.GetCurrentDirectory() + "\\lang\\de.lang";
-                    LanguageInfo languageInfo = AbFlexTrans.AbFlexTrans.LoadFromFile(languagePath);
+                    LanguageInfo languageInfo = AbFlexTrans.AbFlexTrans.LoadFromFile(germanLanguagePath);
                     foreach (KeyValuePair<string, string> entry in GermanAttributeEntries)
                     {
                         if ( entry.Key.ToLower().EndsWith( "immutable" ) || entry.Key.ToLower().EndsWith( "nochange" ) )

@@ -37,9 +37,8 @@ namespace ThisApp.Forms
             // because the list belongs to the UI thread.
             ThreadPool.QueueUserWorkItem((e) =>
             {
-                foreach (var d in DriveInfo.GetDrives())
+                foreach (var drive in DriveInfo.GetDrives())
                 {
-                    DriveInfo drive = d;
                     try
                     {
                         // Drives whose format cannot be read throw here and are left out of the
