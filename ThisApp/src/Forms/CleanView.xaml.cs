@@ -158,7 +158,7 @@ namespace ThisApp.Forms
                                     // matched.
                                     var files = device.Search(new string[] { }, endswith.ToArray());
                                     int i = 0;
-                                    Int32 cache = 0;
+                                    Int32 shownPercent = 0;
                                     foreach (var file in files)
                                     {
                                         if (m_helper.MetaDataCount(file.Name) > 0)
@@ -178,10 +178,10 @@ namespace ThisApp.Forms
                                         this.Dispatcher.BeginInvoke((ThreadStart)(() =>
                                         {
                                             m_searchedFilesCount.Text = m_filesCount.ToString();
-                                            if (current != cache)
+                                            if (current != shownPercent)
                                             {
-                                                cache = current;
-                                                m_currentDisk.Text = string.Format("{0} ({1}%)", drive.RootDirectory.FullName, cache);
+                                                shownPercent = current;
+                                                m_currentDisk.Text = string.Format("{0} ({1}%)", drive.RootDirectory.FullName, shownPercent);
                                             }
                                         }));
                                     }
@@ -446,13 +446,13 @@ namespace ThisApp.Forms
                             // "a.jpg" becomes "a(1).jpg", then "a(2).jpg" and so on, until the
                             // name is unused.
                             int index = pathtmp.LastIndexOf('.');
-                            string p = pathtmp.Substring(0, index);
-                            string p2 = pathtmp.Substring(index);
+                            string pathWithoutExtension = pathtmp.Substring(0, index);
+                            string extension = pathtmp.Substring(index);
                             index = 0;
                             do
                             {
                                 index++;
-                                path = string.Format("{0}({1}){2}", p, index, p2);
+                                path = string.Format("{0}({1}){2}", pathWithoutExtension, index, extension);
                             } while (File.Exists(path));
                             pathtmp = path;
                         }
