@@ -456,15 +456,9 @@ namespace ThisApp.Forms
                             } while (File.Exists(path));
                             pathtmp = path;
                         }
-                        try
-                        {
-                            File.Copy(item.FilePath, pathtmp);
-                            if (!m_helper.RemoveMetaData(pathtmp))
-                            {
-                                m_notCleanedList.Add(item.FilePath);
-                            }
-                        }
-                        catch
+                        // A failing copy throws on to clean(), which lists the file.
+                        File.Copy(item.FilePath, pathtmp);
+                        if (!m_helper.RemoveMetaData(pathtmp))
                         {
                             m_notCleanedList.Add(item.FilePath);
                         }
